@@ -1,0 +1,26 @@
+public class BlackMagicModifier : StatModifier
+{
+    private int _blackMagicToAdd;
+
+    public BlackMagicModifier(int blackMagicModifier)
+    {
+        Priority = 10;
+        _blackMagicToAdd = blackMagicModifier;
+        // Zero counts as not good, so a zero modifier is classed with the penalties.
+        IsGood = _blackMagicToAdd > 0;
+    }
+
+    public override Stats Apply(Stats baseStats, Stats currentStats)
+    {
+        currentStats.DamageStats.BlackMagic += _blackMagicToAdd;
+        return currentStats;
+    }
+
+    public override string GenerateDescription()
+    {
+        // The sign of the value picks the verb prefix; a negative amount is printed with its minus
+        // sign after the prefix.
+        return (_blackMagicToAdd > 0 ? DC.Increase : DC.Reduces) +
+            $"темную магию на {_blackMagicToAdd}";
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Declares its own Activate and Deactivate rather than extending IActivatable.
+/// </summary>
+public interface IInteractable
+{
+    void Activate();
+    void Deactivate();
+    void Interact();
+}

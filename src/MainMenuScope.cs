@@ -1,0 +1,10 @@
+using VContainer;
+using VContainer.Unity;
+
+public class MainMenuScope : LifetimeScope
+{
+    protected override void Configure(IContainerBuilder builder)
+    {
+
+    }
+}

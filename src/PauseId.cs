@@ -1,0 +1,7 @@
+/// <summary>
+/// Only one pause id is defined.
+/// </summary>
+public enum PauseId
+{
+    GameMenuPause
+}
