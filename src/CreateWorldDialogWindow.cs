@@ -2,7 +2,6 @@ using System;
 using Cysharp.Threading.Tasks;
 using LorraVia.Assets.Scripts.UI;
 using VContainer;
-using Unity;
 using UnityEngine;
 
 /// <summary>

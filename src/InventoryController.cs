@@ -1,6 +1,4 @@
 using System;
-using caldadex.Assets.Scripts.Data;
-using caldadex.Assets.Scripts.Data.Services;
 using caldadex.Assets.Scripts.Game.Inventory;
 using caldadex.Assets.Scripts.UI.Invetnory;
 using UnityEngine;

@@ -149,8 +149,9 @@ this.Category = category;
 
 
         weapon_items  = new List<string> { "TestWeapon" };
-        // Empty, so CreateWeaponItem fails with an index error until items are added.
-        weaponItems = new List<WeaponItem> {};
+        // One template per weapon name; CreateWeaponItem copies one of them.
+        weaponItems = weapon_items.ConvertAll(name => new WeaponItem(name, new List<ItemTag> { ItemTag.Equipment },
+            new AttackData(1, AttackType.Chaos, 1, 5, name)));
     }
 
     /// <summary>

@@ -2,21 +2,6 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Jump, Fall, Move and Idle follow movement; Dash, Attack and Dead last a set time, then return to
-/// Idle.
-/// </summary>
-public enum AnimState
-{
-    Idle,
-    Move,
-    Jump,
-    Fall,
-    Dash,
-    Attack,
-    Dead
-}
-
-/// <summary>
 /// Picks the player's animation each frame from the current state and whether ammo is left.
 /// </summary>
 public class PlayerCustomAnimator : MonoBehaviour, ICustomAnimator

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// On activation passes the list's strings to the player text UI; deactivation does nothing.

@@ -1,5 +1,3 @@
-using static UnityEngine.GraphicsBuffer;
-
 /// <summary>
 /// Defaults to a text speed of 0.1.
 /// </summary>

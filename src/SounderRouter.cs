@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Animations;
 
 /// <summary>
 /// Lets animation events call Step. It does nothing when the object has no ISounder.

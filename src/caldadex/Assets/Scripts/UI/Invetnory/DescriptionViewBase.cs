@@ -28,6 +28,11 @@ namespace caldadex.Assets.Scripts.UI.Invetnory
             gameObject.SetActive(false);
         }
 
+        public virtual void Show(Item model, string name, string description)
+        {
+            gameObject.SetActive(true);
+        }
+
         private void Update()
         {
             if (gameObject.activeSelf != true || _mouse == null) return;
