@@ -6,6 +6,10 @@ using Host;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using VContainer.Unity;
+using FMODUnity;
+using Object = UnityEngine.Object;
 using VContainer;
 using Xunit;
 
@@ -37,6 +41,41 @@ namespace Game.Tests
         protected static GameSceneScope App() => GameScenes.BuildApp();
 
         protected static T Resolve<T>(GameSceneScope app) => app.Container.Resolve<T>();
+
+        /// <summary>
+        /// The start's App scene, its scenes registered and the gameplay scene loaded, the player
+        /// standing at the room's spawn.
+        /// </summary>
+        protected static Player StartGame()
+        {
+            App();
+            GameScenes.RegisterScenes();
+            SceneManager.LoadScene(GameScenes.GameScene);
+            Engine.Run(0.5f);
+            return Object.FindAnyObjectByType<Player>();
+        }
+
+        /// <summary>
+        /// Objects added to a standing scene as its scene file would hold them: injected by its scope.
+        /// </summary>
+        protected static GameObject Add(LifetimeScope scope, Func<GameObject> build)
+        {
+            GameObject made = null;
+            Engine.BuildScene(() =>
+            {
+                made = build();
+                scope.Container.InjectGameObject(made);
+            });
+            return made;
+        }
+
+        protected static int Played(string sound) => RuntimeManager.Log.Count(entry => entry == sound);
+
+        /// <summary>
+        /// The object of that name under root, inactive ones included.
+        /// </summary>
+        protected static GameObject Named(GameObject root, string name)
+            => root.GetComponentsInChildren<Transform>(true).First(t => t.gameObject.name == name).gameObject;
 
         protected static int Errors() => Debug.Records.Count(r => r.type == LogType.Error || r.type == LogType.Exception);
 
