@@ -2,6 +2,7 @@ using System;
 using Cysharp.Threading.Tasks;
 using LorraVia.Assets.Scripts.UI;
 using VContainer;
+using VContainer.Unity;
 using UnityEngine;
 
 /// <summary>
@@ -26,7 +27,7 @@ public class CreateWorldDialogWindow : MonoBehaviour
     }
 
 	[Inject]
-	public async void Init(RootUI rootUI, DialogController dialogController)
+	public async void Init(RootUI rootUI, DialogController dialogController, IObjectResolver container)
 	{
 		// Repeated injection must not create a second window. A second registration under the same
 		// tag would make AddDialogWindow throw.
@@ -43,7 +44,7 @@ public class CreateWorldDialogWindow : MonoBehaviour
 
         Canvas canvas = await this._rootUI.GetCanvasAsync();
 
-        this._windowObject = UnityEngine.Object.Instantiate(this.dialogWindow, canvas.transform);
+        this._windowObject = container.Instantiate(this.dialogWindow, canvas.transform);
         this._window = _windowObject.GetComponent<WorldDialogWindow>();
         // AddDialogWindow initialises the window and hides it before the window is bound to this
         // anchor.

@@ -1,8 +1,9 @@
 // Stand-in for the Ink runtime (Ink.Runtime.Story). It is not Ink: it reads a plain line format.
 //   - Every other non-empty line is a story line.
 //   - A line "# name: value" is a tag of the story line before it.
-//   - Lines "* text" after a story line are the choices offered once that line is shown; after
-//     ChooseChoiceIndex the story goes on with the line after the choice lines.
+//   - Lines "* text" after a story line are the choices offered once that line is shown. After
+//     ChooseChoiceIndex, as in Ink, the next line is the chosen choice's text, then the story goes on
+//     with the line after the choice lines.
 //   - Lines starting with "//" are comments.
 using System;
 using System.Collections.Generic;
@@ -21,6 +22,7 @@ namespace Ink.Runtime
         private readonly List<(string text, List<string> tags, List<Choice> choices)> m_Lines =
             new List<(string, List<string>, List<Choice>)>();
         private int m_Next;
+        private string m_Chosen;
 
         public Story(string text)
         {
@@ -55,7 +57,7 @@ namespace Ink.Runtime
         /// <summary>
         /// False at the end and while choices wait to be picked.
         /// </summary>
-        public bool canContinue => m_Next < m_Lines.Count && currentChoices.Count == 0;
+        public bool canContinue => (m_Chosen != null || m_Next < m_Lines.Count) && currentChoices.Count == 0;
 
         /// <summary>
         /// The next line with its newline.
@@ -63,6 +65,13 @@ namespace Ink.Runtime
         public string Continue()
         {
             if (!canContinue) throw new InvalidOperationException("Can't continue: the story has ended or waits for a choice");
+            if (m_Chosen != null)
+            {
+                string chosen = m_Chosen;
+                m_Chosen = null;
+                currentTags = new List<string>();
+                return chosen + "\n";
+            }
             var line = m_Lines[m_Next++];
             currentTags = line.tags.ToList();
             currentChoices = line.choices.ToList();
@@ -75,6 +84,7 @@ namespace Ink.Runtime
             {
                 throw new ArgumentOutOfRangeException(nameof(choiceIdx), "choice out of range");
             }
+            m_Chosen = currentChoices[choiceIdx].text;
             currentChoices = new List<Choice>();
         }
     }

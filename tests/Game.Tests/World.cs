@@ -89,6 +89,11 @@ namespace Game.Tests
             Engine.Step();
         }
 
+        /// <summary>
+        /// Clicks the active button of that name.
+        /// </summary>
+        protected static void Click(string name) => Pointer(GameObject.Find(name), ExecuteEvents.pointerClickHandler);
+
         protected static void Pointer<T>(GameObject target, ExecuteEvents.EventFunction<T> functor, GameObject over = null, Vector2 position = default)
             where T : IEventSystemHandler
         {
