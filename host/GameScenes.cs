@@ -218,9 +218,14 @@ namespace Host
             });
         }
 
+        /// <summary>
+        /// The body falls at two and a half times the world's gravity, as a platformer's does.
+        /// </summary>
         private static void Body(GameObject go, RigidbodyType2D bodyType, bool trigger)
         {
-            go.AddComponent<Rigidbody2D>().bodyType = bodyType;
+            Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+            body.bodyType = bodyType;
+            body.gravityScale = 2.5f;
             BoxCollider2D box = go.AddComponent<BoxCollider2D>();
             box.size = new Vector2(0.8f, 1.6f);
             box.isTrigger = trigger;

@@ -285,7 +285,7 @@ namespace Game.Tests
 
             Engine.Run(0.3f);
             Assert.Equal(0f, player.transform.position.x, 3);
-            Assert.Equal(1f, player.transform.position.y, 1);
+            Assert.InRange(player.transform.position.y, 0.79f, 1f);
             Assert.Equal(RigidbodyType2D.Dynamic, body.bodyType);
             Assert.True(player.GetComponent<InputController>().enabled);
             Assert.Equal(1, player.GetComponent<ShootAttacker>().GetAmmo());
