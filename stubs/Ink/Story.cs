@@ -14,7 +14,6 @@ namespace Ink.Runtime
     public class Choice
     {
         public string text { get; internal set; }
-        public int index { get; internal set; }
     }
 
     public class Story
@@ -41,7 +40,7 @@ namespace Ink.Runtime
                 else if (line.StartsWith("*"))
                 {
                     List<Choice> choices = m_Lines[m_Lines.Count - 1].choices;
-                    choices.Add(new Choice { text = line.Substring(1).Trim(), index = choices.Count });
+                    choices.Add(new Choice { text = line.Substring(1).Trim() });
                 }
                 else
                 {

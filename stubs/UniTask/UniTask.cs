@@ -15,8 +15,6 @@ namespace Cysharp.Threading.Tasks
 
         public UniTask(Task task) { m_Task = task; }
 
-        public static UniTask CompletedTask => default;
-
         public TaskAwaiter GetAwaiter() => (m_Task ?? Task.CompletedTask).GetAwaiter();
     }
 

@@ -41,8 +41,6 @@ namespace UnityEngine.Events
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] internal List<Delegate> m_Calls = new List<Delegate>();
 
-        public void RemoveAllListeners() => m_Calls.Clear();
-
         protected void InvokeAll(params object[] arguments)
         {
             try

@@ -68,8 +68,6 @@ namespace UnityEngine.InputSystem
             InputSystem.s_Enabled.Remove(this);
         }
 
-        public void AddBinding(string path) => m_Bindings.Add(path);
-
         /// <summary>
         /// Only "2DVector", with the parts Up, Down, Left and Right.
         /// </summary>
@@ -99,7 +97,7 @@ namespace UnityEngine.InputSystem
             return new Vector2(Held("Right") - Held("Left"), Held("Up") - Held("Down")).normalized;
         }
 
-        private void Raise(Action<CallbackContext> handlers, object value) => handlers?.Invoke(new CallbackContext(this, value));
+        private void Raise(Action<CallbackContext> handlers, object value) => handlers?.Invoke(new CallbackContext(value));
 
         internal static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 
@@ -107,13 +105,10 @@ namespace UnityEngine.InputSystem
         {
             private readonly object m_Value;
 
-            internal CallbackContext(InputAction action, object value)
+            internal CallbackContext(object value)
             {
-                this.action = action;
                 m_Value = value;
             }
-
-            public InputAction action { get; }
 
             public TValue ReadValue<TValue>() where TValue : struct => m_Value is TValue value ? value : default;
         }

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public virtual string name { get => m_Name; set => m_Name = value; }
 
-        public int GetInstanceID() => m_InstanceId;
-
         /// <summary>
         /// A destroyed object compares equal to null.
         /// </summary>
@@ -96,8 +94,6 @@ namespace UnityEngine
 
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>
         /// Given RectTransform among the components, the object gets a RectTransform.
         /// </summary>
@@ -162,10 +158,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1 })
-                {
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null) AddComponent(required);
-                }
+                if (!require.m_Type.IsAbstract && GetComponent(require.m_Type) == null) AddComponent(require.m_Type);
             }
             Component component = Engine.CreateComponent(type);
             component.m_GameObject = this;
@@ -281,8 +274,6 @@ namespace UnityEngine
         {
             if (routine != null) routine.m_Done = true;
         }
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class ScriptableObject : Object
@@ -299,7 +290,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
         public Transform parent { get => m_Parent; set => SetParent(value); }
@@ -370,8 +360,6 @@ namespace UnityEngine
             siblings.Remove(this);
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
         }
-
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
     }
 
     /// <summary>

@@ -41,9 +41,7 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
@@ -145,7 +143,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
 
         /// <summary>
         /// One line a key: key, type letter and value, tab-separated.
@@ -183,8 +180,6 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-
-        public override string ToString() => $"{width} x {height}";
     }
 
     /// <summary>
@@ -344,17 +339,18 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+        private Rect m_Rect;
+        private float m_PixelsPerUnit;
+
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         /// <summary>
-        /// Centred on the pivot's object; its size is the rect in world units.
+        /// Centred on its object; its size is the rect in world units.
         /// </summary>
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
+        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0f));
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-            => new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
+            => new Sprite { texture = texture, m_Rect = rect, m_PixelsPerUnit = pixelsPerUnit };
     }
 
     public class Renderer : Component
@@ -439,11 +435,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type m_Type0;
-        internal readonly Type m_Type1;
+        internal readonly Type m_Type;
 
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent) { m_Type = requiredComponent; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -7,15 +7,9 @@ namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; private set; }
-
         public event Action<AsyncOperation> completed;
 
-        internal void Complete()
-        {
-            isDone = true;
-            completed?.Invoke(this);
-        }
+        internal void Complete() => completed?.Invoke(this);
     }
 }
 
@@ -30,10 +24,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-
-        public bool isLoaded => name != null && name == Engine.ActiveScene;
-
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
@@ -66,8 +56,6 @@ namespace UnityEngine.SceneManagement
         /// Only the loaded scene is found; another name gives an invalid scene.
         /// </summary>
         public static Scene GetSceneByName(string name) => name == Engine.ActiveScene ? new Scene { name = name } : default;
-
-        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
 
         internal static void RaiseLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
     }

@@ -32,9 +32,7 @@ namespace VContainer
 
     public class VContainerException : Exception
     {
-        public VContainerException(Type type, string message) : base(message) { InvalidType = type; }
-
-        public Type InvalidType { get; }
+        public VContainerException(Type type, string message) : base(message) { }
     }
 
     public interface IObjectResolver
@@ -218,14 +216,12 @@ namespace VContainer.Unity
 
         public IObjectResolver Container { get; private set; }
 
-        public LifetimeScope Parent { get; private set; }
-
         protected virtual void Awake()
         {
-            Parent = FindObjectsOfScope().FirstOrDefault(s => s != this && s.Container != null && UnityEngine.Engine.IsKept(s.gameObject));
+            LifetimeScope parent = FindObjectsOfScope().FirstOrDefault(s => s != this && s.Container != null && UnityEngine.Engine.IsKept(s.gameObject));
             var builder = new ContainerBuilder();
             Configure(builder);
-            Container = builder.Build(Parent?.Container);
+            Container = builder.Build(parent?.Container);
             foreach (GameObject go in autoInjectGameObjects)
             {
                 if (go != null) Container.InjectGameObject(go);

@@ -421,7 +421,7 @@ namespace Game.Tests
             Assert.Equal("Открыто", text.text);
             Assert.True(bubble.activeSelf);
             Assert.Equal("Ага!", bubble.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
-            Assert.True(Vector3.Distance(player.transform.position + new Vector3(0f, 2f, 0f), bubble.transform.position) < 0.01f);
+            Assert.True(player.transform.position + new Vector3(0f, 2f, 0f) == bubble.transform.position);
             Assert.Equal(1, Played("start event:/music/music_gameplay_chase"));
             Engine.Run(2f);
             Assert.False(bubble.activeSelf);
