@@ -53,7 +53,7 @@ namespace Host
         /// <summary>
         /// The three pools of the data that ships with the game.
         /// </summary>
-        public static ModifierBank LoadModifierBank()
+        private static ModifierBank LoadModifierBank()
         {
             string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "ModifierBank.json"));
             var pools = JsonSerializer.Deserialize<Dictionary<string, List<ModifierConfig.ModifierEntry>>>(json,
@@ -78,7 +78,7 @@ namespace Host
             new GameObject("MainMenuScope", typeof(MainMenuScope)).GetComponent<MainMenuScope>().autoInjectGameObjects.Add(creator);
         }
 
-        public static GameObject MainMenuPrefab()
+        private static GameObject MainMenuPrefab()
         {
             return Engine.Prefab("MainMenu", root =>
             {
@@ -96,7 +96,7 @@ namespace Host
         /// <summary>
         /// The settings panel with its sliders, dropdowns, a Save and a Back button.
         /// </summary>
-        public static GameObject SettingsPanelObject(GameObject parent, string name, UnityAction back)
+        private static GameObject SettingsPanelObject(GameObject parent, string name, UnityAction back)
         {
             GameObject panel = parent.UI(name, typeof(SettingsPanel));
             SettingsPanel settings = panel.GetComponent<SettingsPanel>();
@@ -171,7 +171,7 @@ namespace Host
             return room;
         }
 
-        public static GameObject KnifePrefab()
+        private static GameObject KnifePrefab()
         {
             return Engine.Prefab("Knife", knife =>
             {
@@ -187,7 +187,7 @@ namespace Host
         /// <summary>
         /// The player with everything a player needs, knife included.
         /// </summary>
-        public static GameObject PlayerPrefab(GameObject knife)
+        private static GameObject PlayerPrefab(GameObject knife)
         {
             return Engine.Prefab("Player", player =>
             {
@@ -206,7 +206,7 @@ namespace Host
         /// The shadow walks in at its spawn height and then replays the player's path, so its body
         /// takes no gravity; its box is a trigger, which touching the player sets off.
         /// </summary>
-        public static GameObject DarkPlayerPrefab(GameObject knife)
+        private static GameObject DarkPlayerPrefab(GameObject knife)
         {
             return Engine.Prefab("DarkPlayer", dark =>
             {
@@ -249,7 +249,7 @@ namespace Host
             go.AddComponent<PlayerCustomAnimator>();
         }
 
-        public static GameObject PauseMenuPrefab()
+        private static GameObject PauseMenuPrefab()
         {
             return Engine.Prefab("PauseMenu", root =>
             {
