@@ -104,11 +104,8 @@ public class Chest : MonoBehaviour
             return;
         }
 
-        // Subscribe before opening so a close raised during opening still resets this chest. The
-        // view is shared, so this chest unsubscribes itself when it closes.
-        _chestInstance.OnViewClosed += OnChestViewClosed;
-
         _uiController.OpenChest(_chestInstance, _inventory);
+        _chestInstance.OnViewClosed += OnChestViewClosed;
         _isOpen = true;
 
         OnChestOpened?.Invoke();

@@ -38,14 +38,8 @@ public class MeleeController : BaseController
         }
         else
         {
-            // When starting from the right, the object moves to the far end, and the two endpoints
-            // are swapped so the left edge stays at the spawn X minus nothing, i.e. the original
-            // right bound becomes the start.
             _direction = -1;
             transform.position=_targetPosition;
-            var temp=_startPosition;
-            _startPosition=_targetPosition;
-            _targetPosition =temp;
         }
     }
 

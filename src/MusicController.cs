@@ -36,7 +36,7 @@ public class MusicController : MonoBehaviour
         PlayMusic("event:/music/music_gameplay_chase");
     }
 
-    private void PlayMusic(string eventPath)
+    public void PlayMusic(string eventPath)
     {
         // Asking for the track that is already playing does nothing, so that track does not
         // restart from the beginning.

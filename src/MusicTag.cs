@@ -2,12 +2,16 @@ using System.Threading.Tasks;
 using LorraVia.Assets.Scripts.Dialog.DialogManagment;
 using LorraVia.Assets.Scripts.Dialog.DialogTags.TagEntities;
 using UnityEngine;
+using VContainer;
 
 /// <summary>
-/// Logs the requested track name; no audio is played.
+/// Plays the requested track as the music, in place of the one playing.
 /// </summary>
 public class MusicTag : TagBase
 {
+    [Inject]
+    MusicController MusicController;
+
     public override Task Calling(string value)
     {
         PlayMusic(value.Trim());
@@ -16,8 +20,7 @@ public class MusicTag : TagBase
 
     void PlayMusic(string soundName)
     {
-        Debug.LogError("no DJ");
-
         Debug.Log("Play sound: " + soundName);
+        MusicController.PlayMusic(soundName);
     }
 }

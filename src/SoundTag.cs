@@ -6,7 +6,7 @@ using UnityEngine;
 public class SoundTag : TagBase
 {
     /// <summary>
-    /// Logs an error on every call; the sound name is not used.
+    /// Plays the named sound once.
     /// </summary>
     public override Task Calling(string value)
     {
@@ -16,7 +16,6 @@ public class SoundTag : TagBase
 
     void PlaySound(string soundName)
     {
-        Debug.LogError("no DJ");
-
+        FMODUnity.RuntimeManager.PlayOneShot(soundName);
     }
 }

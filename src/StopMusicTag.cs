@@ -2,11 +2,15 @@ using System.Threading.Tasks;
 using LorraVia.Assets.Scripts.Dialog.DialogManagment;
 using LorraVia.Assets.Scripts.Dialog.DialogTags.TagEntities;
 using UnityEngine;
+using VContainer;
 
 public class StopMusicTag : TagBase
 {
+    [Inject]
+    MusicController MusicController;
+
     /// <summary>
-    /// Logs an error on every call; nothing is stopped.
+    /// Stops the music that is playing; the value is not used.
     /// </summary>
     public override Task Calling(string value)
     {
@@ -16,6 +20,6 @@ public class StopMusicTag : TagBase
 
     void PlayMusic(string soundName)
     {
-        Debug.LogError("no DJ");
+        MusicController.StopCurrentMusic();
     }
 }

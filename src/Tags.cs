@@ -99,9 +99,7 @@ public class Tags
 
         foreach (var tag in tags)
         {
-            // The value may not contain a colon: "sound: a:b" splits into three parts and throws,
-            // stopping any tags left in the list.
-            var parts = tag.Split(':');
+            var parts = tag.Split(':', 2);
             if (parts.Length != 2)
                 throw new ArgumentException("wrong tag format");
 

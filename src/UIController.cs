@@ -106,8 +106,8 @@ using UnityEngine;
         {
             if (chestView == null) return;
             
+            chestView.Show(inventory);
             _currentChest = chestView;
-            _currentChest.Show(inventory);
             OnChestOpened?.Invoke();
             Debug.Log("Chest opened");
         }

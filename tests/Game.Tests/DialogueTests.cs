@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Assets.Scripts.App.Scene;
 using Host;
@@ -160,12 +161,16 @@ namespace Game.Tests
             string target = null;
             MoveTargetTag.StringEvent moved = value => target = value;
             MoveTargetTag.OnTargetChanged += moved;
+            Resolve<MusicController>(_app).PlayMainMenuMusic();
 
             controller.EnterDialogMode(Asset("Привет.\n# speaker: Алиса\n# cooldown: 0,5\n# allSprites: alice, bob, hall\n" +
-                "# sprite: bob, 1\n# background: hall\n# playerPrefs: met_alice,1\n# goto: door\n# bad: tag: value\n" +
-                "Пока.\n# window: nowhere"));
+                "# sprite: bob, 1\n# background: hall\n# playerPrefs: met_alice,1\n# goto: door\n# sound: event:/sounds/door\n" +
+                "# music: event:/music/music_gameplay_chase\n# stopMusic: x\n# bad tag\nПока.\n# window: nowhere"));
             Engine.Run(0.5f);
             MoveTargetTag.OnTargetChanged -= moved;
+            Assert.Equal(new[] { "start event:/music/music_main_screen", "oneshot event:/sounds/door", "stop event:/music/music_main_screen",
+                "start event:/music/music_gameplay_chase", "stop event:/music/music_gameplay_chase" },
+                FMODUnity.RuntimeManager.Log.Where(entry => entry.Contains("event:/music") && !entry.StartsWith("release") || entry.Contains("door")));
 
             GameObject window = Object.FindAnyObjectByType<DialogWindow>().gameObject;
             Assert.Equal("Привет.", Line().text);

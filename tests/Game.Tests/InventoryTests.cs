@@ -183,15 +183,22 @@ namespace Game.Tests
         {
             App();
             var chestObject = new GameObject("Chest", typeof(Chest));
+            var otherObject = new GameObject("Other", typeof(Chest));
             chestObject.SetActive(false);
-            _scope = RpgScene.Build(chestObject);
+            otherObject.SetActive(false);
+            _scope = RpgScene.Build(chestObject, otherObject);
             chestObject.SetActive(true);
+            otherObject.SetActive(true);
             Engine.Run(0.1f);
             var chest = chestObject.GetComponent<Chest>();
+            var other = otherObject.GetComponent<Chest>();
             var ui = Resolve<UIController>(Object.FindAnyObjectByType<GameSceneScope>());
             List<ItemSlot> slots = chest.CreateEmptySlots(3);
             slots[0].SetItem(new Item("Rune", new List<ItemTag> { ItemTag.Food }), 1);
             chest.CreateChest(slots);
+            List<ItemSlot> otherSlots = other.CreateEmptySlots(3);
+            otherSlots[0].SetItem(new Item("Bread", new List<ItemTag> { ItemTag.Food }), 1);
+            other.CreateChest(otherSlots);
             int opened = 0, closed = 0;
             chest.OnChestOpened += () => opened++;
             chest.OnChestClosed += () => closed++;
@@ -212,6 +219,18 @@ namespace Game.Tests
             Assert.Equal(1, closed);
             chest.Open();
             Assert.Equal(2, opened);
+
+            int otherOpened = 0;
+            other.OnChestOpened += () => otherOpened++;
+            other.Open();
+            Assert.Equal(2, closed);
+            Assert.True(ui.IsChestOpen);
+            Assert.Same(otherSlots[0], RpgScene.SlotNamed("Chest0").GetSlot());
+            ui.CloseChest();
+            Assert.False(ui.IsChestOpen);
+            other.Open();
+            Assert.True(ui.IsChestOpen);
+            Assert.Equal(2, otherOpened);
         }
 
         [Fact]

@@ -197,20 +197,28 @@ namespace Game.Tests
             StartGame();
             GameObject melee = Spawn(Enemy("Melee"), 3f);
             Spawn(Enemy("Range", BulletPrefab()), -4f);
+            GameObject fromRight = Enemy("FromRight", null, 2f);
+            fromRight.GetComponent<MeleeController>().Set("_startFromLeft", false);
+            fromRight = Spawn(fromRight, 10f);
             var storage = Object.FindAnyObjectByType<BulletStorage>();
 
-            float furthest = 0f;
+            float furthest = 0f, leftEnd = 99f, rightEnd = 0f;
             Vector2? shot = null;
             for (int frame = 0; frame < 150; frame++)
             {
                 Engine.Step();
                 furthest = Mathf.Max(furthest, melee.transform.position.x);
+                leftEnd = System.Math.Min(leftEnd, fromRight.transform.position.x);
+                rightEnd = leftEnd < 10.1f ? Mathf.Max(rightEnd, fromRight.transform.position.x) : rightEnd;
                 BaseBullet bullet = storage.GetComponentInChildren<BaseBullet>();
                 shot = shot ?? bullet?.GetComponent<Rigidbody2D>().linearVelocity;
             }
 
             Assert.InRange(furthest, 6f, 6.3f);
             Assert.InRange(melee.transform.position.x, 3f, furthest - 0.5f);
+            Assert.InRange(leftEnd, 9.7f, 10f);
+            Assert.InRange(rightEnd, 12f, 12.3f);
+            Assert.InRange(fromRight.transform.position.x, 10f, rightEnd - 0.5f);
             Assert.Equal(new Vector2(5f, 0f), shot);
             Assert.True(Played("oneshot event:/sounds/player_sh/shadow_shot") >= 1);
         }
