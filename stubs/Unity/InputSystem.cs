@@ -62,8 +62,15 @@ namespace UnityEngine.InputSystem
             InputSystem.s_Enabled.Add(this);
         }
 
+        /// <summary>
+        /// As in Unity, an action in progress (a held button, a non-zero vector) is canceled first,
+        /// with the default value.
+        /// </summary>
         public void Disable()
         {
+            bool held = m_Vector != Vector2.zero || m_Bindings.Any(InputSystem.IsHeld);
+            m_Vector = Vector2.zero;
+            if (enabled && held) Raise(canceled, null);
             enabled = false;
             InputSystem.s_Enabled.Remove(this);
         }

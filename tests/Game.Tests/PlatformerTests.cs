@@ -281,15 +281,15 @@ namespace Game.Tests
             Engine.Run(0.3f);
             Assert.Equal(0, player.GetComponent<ShootAttacker>().GetAmmo());
             GameObject thorns = null;
-            Engine.BuildScene(() => thorns = Box("Thorns", new Vector3(9f, 0.8f, 0f), 0, true, typeof(Thorns)));
-            player.transform.position = new Vector3(3f, 0.8f, 0f);
-            thorns.transform.position = player.transform.position;
+            Engine.BuildScene(() => thorns = Box("Thorns", new Vector3(1.5f, 0.8f, 0f), 0, true, typeof(Thorns)));
+            InputSystem.Press(Right);
 
-            Engine.Run(0.1f);
+            Engine.Run(0.5f);
             Assert.Equal(RigidbodyType2D.Static, body.bodyType);
             Assert.False(player.GetComponent<InputController>().enabled);
             Assert.Equal(1, Played("oneshot event:/sounds/player_dead"));
             thorns.transform.position = new Vector3(9f, 0.8f, 0f);
+            InputSystem.Release(Right);
 
             Engine.Run(0.3f);
             Assert.Equal(0f, player.transform.position.x, 3);
@@ -298,6 +298,8 @@ namespace Game.Tests
             Assert.True(player.GetComponent<InputController>().enabled);
             Assert.Equal(1, player.GetComponent<ShootAttacker>().GetAmmo());
             Assert.Null(Object.FindAnyObjectByType<ThrowBullet>());
+            Engine.Run(0.5f);
+            Assert.Equal(0f, player.transform.position.x, 3);
         }
 
         /// <summary>
