@@ -63,7 +63,7 @@ public class BaseBullet : MonoBehaviour,IBullet
         {
             return;
         }
-        if (collision.gameObject == _attacker.gameObject)
+        if (collision.gameObject == _attacker)
         {
             return;
         }

@@ -5,6 +5,7 @@ using VContainer;
 
 /// <summary>
 /// Dies when hit: it also hits every listed linked object, then destroys itself after _restartTime.
+/// A hit while it is already dying is ignored.
 /// </summary>
 public class BaseDamageable : MonoBehaviour, IDamageable
 {
@@ -21,6 +22,7 @@ public class BaseDamageable : MonoBehaviour, IDamageable
 
     private ICustomAnimator _customAnimator;
     private ISounder _sounder;
+    private bool _isDying;
     private void Awake()
     {
         _controller = GetComponent<BaseController>();
@@ -31,6 +33,11 @@ public class BaseDamageable : MonoBehaviour, IDamageable
     }
     public void TakeHit(DamageData damageData)
     {
+        if (_isDying)
+        {
+            return;
+        }
+        _isDying = true;
         StartCoroutine(RestartRoutine());
     }
     private IEnumerator RestartRoutine()

@@ -53,8 +53,6 @@ public class BaseRoom : MonoBehaviour, IRoom
             interactable.Deactivate();
         }
         Activate();
-        _startController.SetCurRoom(this);
-        _unitSpawner.Spawn();
     }
 
     public Transform GetSpawnPlayerTransform()

@@ -85,6 +85,7 @@ public class ButtonIntecract : MonoBehaviour, IInteractable
 
     public void Deactivate()
     {
+        _isPressed = false;
         _boxCollider.enabled = true;
         _spriteRenderer.sprite = _activeSprite;
 

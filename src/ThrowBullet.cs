@@ -89,7 +89,7 @@ public class ThrowBullet : MonoBehaviour,IBullet
         {
             return;
         }
-        if (collision.gameObject == _attacker.gameObject)
+        if (collision.gameObject == _attacker)
         {
             return;
         }
@@ -120,7 +120,7 @@ public class ThrowBullet : MonoBehaviour,IBullet
     /// </summary>
     public void OnTriggerStay2D(Collider2D collision)
     {
-        if (collision.gameObject == _attacker.gameObject && _isReturning)
+        if (collision.gameObject == _attacker && _isReturning)
         {
             
             _attacker.GetComponent<IAttacker>().ReloadAmmo();

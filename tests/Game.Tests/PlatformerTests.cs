@@ -256,13 +256,15 @@ namespace Game.Tests
             Player player = StartGame();
             GameObject fog = null;
             Engine.BuildScene(() => fog = new GameObject("Fog", typeof(Animator), typeof(FogDamageable)));
-            GameObject prefab = Enemy("Melee", null, 0.5f);
-            prefab.GetComponent<BaseDamageable>().Set("_damageablesGameObjects", new System.Collections.Generic.List<GameObject> { fog });
-            GameObject melee = Spawn(prefab, 1.5f);
+            GameObject melee = Spawn(Enemy("Melee", null, 0.5f), 1.5f);
+            GameObject linked = Spawn(Enemy("Linked"), 12f);
+            melee.GetComponent<BaseDamageable>().Set("_damageablesGameObjects", new System.Collections.Generic.List<GameObject> { fog, linked });
+            linked.GetComponent<BaseDamageable>().Set("_damageablesGameObjects", new System.Collections.Generic.List<GameObject> { melee });
             ThrowAt(new Vector3(6f, 0.8f, 0f));
             Engine.Run(0.5f);
 
-            Assert.Equal(1, Played("oneshot event:/sounds/player_sh/monster_fall_in_earth"));
+            Assert.Equal(2, Played("oneshot event:/sounds/player_sh/monster_fall_in_earth"));
+            Assert.Equal("Base Layer.Dead", linked.GetComponent<Animator>().CurrentState);
             Assert.Equal("Base Layer.Dead", melee.GetComponent<Animator>().CurrentState);
             Assert.False(melee.GetComponent<MeleeController>().enabled);
             Assert.False(melee.GetComponent<BoxCollider2D>().enabled);
@@ -317,11 +319,17 @@ namespace Game.Tests
             });
         }
 
+        private class Unit : MonoBehaviour
+        {
+            public static int Made;
+            private void Awake() => Made++;
+        }
+
         [Fact]
         public void Job10_EnteringARoomMakesItCurrentSpawnsItsShadowAndUnitsAndActivatesItsObjects()
         {
             Player player = StartGame();
-            GameObject unit = Engine.Prefab("Slime", null);
+            GameObject unit = Engine.Prefab("Slime", null, typeof(Unit));
             TextActivatable text = null;
             GameObject room = SecondRoom(20f, true, r =>
             {
@@ -343,10 +351,12 @@ namespace Game.Tests
             Assert.True(text.GetComponent<TMPro.TextMeshProUGUI>().enabled);
             Assert.Equal("Комната", text.GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.False(Named(room, "RoomTrigger").activeSelf);
+            Unit.Made = 0;
 
             Object.FindAnyObjectByType<StartController>().Restart();
             Engine.Step();
             Assert.Equal(20f, player.transform.position.x, 3);
+            Assert.Equal(1, Unit.Made);
         }
 
         [Fact]
@@ -380,7 +390,7 @@ namespace Game.Tests
         {
             Player player = StartGame();
             Sprite closed = SceneFile.BlankSprite(), open = SceneFile.BlankSprite();
-            GameObject door = null, invert = null, mirror = null, bubble = null;
+            GameObject door = null, invert = null, mirror = null, bubble = null, pressed = null;
             TMPro.TextMeshProUGUI text = null;
             SecondRoom(20f, false, room =>
             {
@@ -408,6 +418,10 @@ namespace Game.Tests
                 button.GetComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
                 button.GetComponent<ButtonIntecract>().Set("_activatableObject",
                     new System.Collections.Generic.List<GameObject> { door, invert, mirror, label, says, music });
+                pressed = Named(room, "Interact").Child("Pressed", typeof(SpriteRenderer), typeof(ButtonIntecract));
+                pressed.layer = GameScenes.GroundLayer;
+                pressed.transform.position = new Vector3(18f, 1.2f, 0f);
+                pressed.GetComponent<ButtonIntecract>().Set("_activatableObject", new System.Collections.Generic.List<GameObject>()).Set("_isPressed", true);
             });
             player.Teleport(new Vector2(20f, 1f));
             Engine.Run(0.5f);
@@ -419,7 +433,7 @@ namespace Game.Tests
             ThrowAt(new Vector3(22f, 1.2f, 0f));
             Engine.Run(0.5f);
 
-            Assert.Equal(1, Played("oneshot event:/ui/ui_click"));
+            Assert.Equal(2, Played("oneshot event:/ui/ui_click"));
             Assert.Equal("Base Layer.Open", door.GetComponent<Animator>().CurrentState);
             Assert.False(door.GetComponent<BoxCollider2D>().enabled);
             Assert.Equal(1, Played("oneshot event:/sounds/door"));
@@ -441,6 +455,10 @@ namespace Game.Tests
             Assert.True(door.GetComponent<BoxCollider2D>().enabled);
             Assert.False(invert.GetComponent<BoxCollider2D>().enabled);
             Assert.False(text.enabled);
+            Assert.True(pressed.GetComponent<BoxCollider2D>().enabled);
+            ThrowAt(new Vector3(18f, 1.2f, 0f));
+            Engine.Run(1f);
+            Assert.False(pressed.GetComponent<BoxCollider2D>().enabled);
         }
 
         [Fact]
