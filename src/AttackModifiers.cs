@@ -24,7 +24,7 @@ public class AttackSpeedModifier : AttackModifier
     
     public override string GenerateDescription()
     {
-        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"cкорость атаки на  {_value}" ;
+        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"cкорость атаки на  {System.Math.Abs(_value)}" ;
     }
 }
 public class BlackMagicScale : AttackModifier
@@ -48,7 +48,7 @@ public class BlackMagicScale : AttackModifier
     
     public override string GenerateDescription()
     {
-        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"урон от оружия на {_value} за каждую единицу темной магии";
+        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"урон от оружия на {System.Math.Abs(_value)} за каждую единицу темной магии";
     }
 }
 public class ChaosScale : AttackModifier
@@ -70,7 +70,7 @@ public class ChaosScale : AttackModifier
     
     public override string GenerateDescription()
     {
-        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"урон от оружия на {_value} за каждую единицу хаоса";
+        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"урон от оружия на {System.Math.Abs(_value)} за каждую единицу хаоса";
     }
 }
 public class IntelligenceScale : AttackModifier
@@ -92,7 +92,7 @@ public class IntelligenceScale : AttackModifier
     
     public override string GenerateDescription()
     {
-        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"урон от оружия на {_value} за каждую единицу интеллекта";
+        return (_value > 0 ? DC.Increase : DC.Reduces)+ $"урон от оружия на {System.Math.Abs(_value)} за каждую единицу интеллекта";
     }
 }
 

@@ -18,9 +18,9 @@ public class BlackMagicModifier : StatModifier
 
     public override string GenerateDescription()
     {
-        // The sign of the value picks the verb prefix; a negative amount is printed with its minus
-        // sign after the prefix.
+        // The sign of the value picks the verb prefix; the amount after it is printed without its
+        // sign.
         return (_blackMagicToAdd > 0 ? DC.Increase : DC.Reduces) +
-            $"темную магию на {_blackMagicToAdd}";
+            $"темную магию на {System.Math.Abs(_blackMagicToAdd)}";
     }
 }

@@ -18,9 +18,9 @@ public class BlackMagicProtectionModifier : StatModifier
 
     public override string GenerateDescription()
     {
-        // The prefix is chosen by sign; the number is printed as stored, so a reduction shows a
-        // negative amount.
+        // The prefix is chosen by sign; the number is printed without its sign, so a reduction
+        // does not read as a double negative.
         return (_blackMagicProtectionToAdd > 0 ? DC.Increase : DC.Reduces) +
-            $"защиту от темной магии на {_blackMagicProtectionToAdd}";
+            $"защиту от темной магии на {System.Math.Abs(_blackMagicProtectionToAdd)}";
     }
 }

@@ -18,8 +18,8 @@ public class ChaosModifier : StatModifier
 
     public override string GenerateDescription()
     {
-        // Prefix depends on sign; the raw value, including any minus, follows.
+        // Prefix depends on sign; the value without its minus follows.
         return (_chaosToAdd > 0 ? DC.Increase : DC.Reduces) +
-        $"хаос на {_chaosToAdd}";
+        $"хаос на {System.Math.Abs(_chaosToAdd)}";
     }
 }

@@ -18,9 +18,9 @@ public class ChaosProtectionModifier : StatModifier
 
     public override string GenerateDescription()
     {
-        // The prefix is chosen by sign and the amount is printed with its sign, e.g. -3 prints as
-        // "-3".
+        // The prefix is chosen by sign and the amount is printed without its sign, e.g. -3 prints
+        // as "3".
         return (_chaosProtectionToAdd > 0 ? DC.Increase : DC.Reduces) +
-            $"защиту от хаоса на {_chaosProtectionToAdd}";
+            $"защиту от хаоса на {System.Math.Abs(_chaosProtectionToAdd)}";
     }
 }

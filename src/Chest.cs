@@ -252,13 +252,14 @@ public class Chest : MonoBehaviour
     }
     
     /// <summary>
-    /// Destroys the ChestView this chest has open. That view is the shared one from the provider.
+    /// Hides the ChestView this chest has open. That view is the shared one from the provider, so
+    /// it stays for the other chests.
     /// </summary>
     private void OnDestroy()
     {
         if (_chestInstance != null && _chestInstance.gameObject != null)
         {
-            Destroy(_chestInstance.gameObject);
+            _chestInstance.Hide();
         }
     }
 }

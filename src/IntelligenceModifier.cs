@@ -18,8 +18,8 @@ public class IntelligenceModifier : StatModifier
 
     public override string GenerateDescription()
     {
-        // Prefix chosen by sign; amount printed as stored.
+        // Prefix chosen by sign; amount printed without its sign.
         return (_intToAdd > 0 ? DC.Increase : DC.Reduces) +
-            $"интелект на {_intToAdd}";
+            $"интелект на {System.Math.Abs(_intToAdd)}";
     }
 }

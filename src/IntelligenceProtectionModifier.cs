@@ -18,8 +18,8 @@ public class IntelligenceProtectionModifier : StatModifier
 
     public override string GenerateDescription()
     {
-        // Prefix picked by sign; a negative amount keeps its minus in the text.
+        // Prefix picked by sign; a negative amount loses its minus in the text.
         return (_intelligenceProtectionToAdd > 0 ? DC.Increase : DC.Reduces) +
-            $"защиту от интеллекта на {_intelligenceProtectionToAdd}";
+            $"защиту от интеллекта на {System.Math.Abs(_intelligenceProtectionToAdd)}";
     }
 }

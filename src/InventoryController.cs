@@ -173,7 +173,7 @@ public class InventoryController : MonoBehaviour
                 throw new ArgumentException($"no slot for {equipmentSlot.GetEquipmentCategory()}. {hasString}");
             }
 
-            if (!equipmentSlot.IsUsed())
+            if (equipmentSlot.IsUsed())
             {
                 var prefab = await _slotViewProvider.FindByNameAsync(equipmentSlot.GetItem().InternalName);
                 slotView.CraeteItemView(prefab);

@@ -4,17 +4,6 @@ using VContainer;
 using VContainer.Unity;
 
 /// <summary>
-/// Three weighted modifier pools: common good, common bad and rare good.
-/// </summary>
-[CreateAssetMenu(fileName = "ModifierConfigBank", menuName = "Game/ModifierConfigBank")]
-public class ModifierBank : ScriptableObject
-{
-    public ModifierConfig basicGood;
-    public ModifierConfig basicBad;
-    public ModifierConfig superGood;
-}
-
-/// <summary>
 /// Builds one equipment item at start and logs it.
 /// </summary>
 public class GenTest: MonoBehaviour
@@ -231,9 +220,9 @@ this.Category = category;
 
         foreach (var entry in cfg.PresetModifier)
         {
-            // The int Random.Range excludes maxValue, so min 4 / max 6 gives 4 or 5.
-            // ModifierConfig adds 1 and so includes its max.
-            var value = Random.Range(entry.minValue, entry.maxValue);
+            // The int Random.Range excludes its max, so 1 is added to include maxValue, as
+            // ModifierConfig does: min 4 / max 6 gives 4, 5 or 6.
+            var value = Random.Range(entry.minValue, entry.maxValue + 1);
             // Matched by type name, the same string used when the presets were built.
             if (entry.className == typeof(PhysicalProtectionModifier).ToString())
                 hasPhysicalProt = true;

@@ -27,6 +27,6 @@ public class MagicProtectionModifier : StatModifier
     public override string GenerateDescription()
     {
         return (_value > 0 ? DC.Increase : DC.Reduces) +
-            $"магическую защиту на {_value}";
+            $"магическую защиту на {System.Math.Abs(_value)}";
     }
 }

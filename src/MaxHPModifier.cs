@@ -20,6 +20,6 @@ public class MaxHPModifier : StatModifier
     public override string GenerateDescription()
     {
         return (_maxHPChangeValue > 0 ? DC.Increase : DC.Reduces) +
-            $"максимальное здоровье на {_maxHPChangeValue}";
+            $"максимальное здоровье на {System.Math.Abs(_maxHPChangeValue)}";
     }
 }

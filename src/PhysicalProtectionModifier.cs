@@ -27,6 +27,6 @@ public class PhysicalProtectionModifier : StatModifier
     public override string GenerateDescription()
     {
         return (_value > 0 ? DC.Increase : DC.Reduces) +
-            $"физическую защиту на {_value}";
+            $"физическую защиту на {System.Math.Abs(_value)}";
     }
 }

@@ -18,8 +18,8 @@ public class SpeedModifier : StatModifier
 
     public override string GenerateDescription()
     {
-        // Prefix by sign; the signed amount follows it.
+        // Prefix by sign; the amount without its sign follows it.
         return (_speedToAdd > 0 ? DC.Increase : DC.Reduces) +
-            $"скорость на {_speedToAdd}";
+            $"скорость на {System.Math.Abs(_speedToAdd)}";
     }
 }

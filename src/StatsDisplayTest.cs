@@ -29,12 +29,25 @@ public class StatsDisplayTest : MonoBehaviour
 
     public void SetInventory(Inventory inventory)
     {
+        Unsub();
         _inventory = inventory;
         _statsCalculator = new StatsCalculator(_inventory);
         UpdateView();
-        // Subscribed after the first draw; each call to SetInventory adds another subscription and
-        // a new calculator.
+        // Subscribed after the first draw; the previous inventory was unsubscribed above.
         _inventory.OnEquipmentChanged += UpdateView;
+    }
+
+    private void OnDestroy()
+    {
+        Unsub();
+    }
+
+    private void Unsub()
+    {
+        if (_inventory != null)
+        {
+            _inventory.OnEquipmentChanged -= UpdateView;
+        }
     }
 
     private void UpdateView()
@@ -50,8 +63,7 @@ public class StatsDisplayTest : MonoBehaviour
             return;
         }
         var attack = weapon.GetAttackData();
-        // Attack is computed against empty stats, not against newStats.
-        var newAttack = _statsCalculator.CalculateAttack(attack, new Stats());
+        var newAttack = _statsCalculator.CalculateAttack(attack, newStats);
 
         textMeshForAttack.text = newAttack.ToString();
     }

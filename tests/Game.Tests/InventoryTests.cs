@@ -71,6 +71,12 @@ namespace Game.Tests
             Assert.True(inventory.activeSelf);
             Tap("i");
             Assert.False(inventory.activeSelf);
+
+            RpgScene.SlotNamed("Weapon").CleanSlot();
+            System.Threading.Tasks.Task put = inventory.GetComponent<InventoryController>().PutFromInventoryAsync();
+            Engine.Run(0.1f);
+            Assert.True(put.IsCompletedSuccessfully);
+            Assert.Equal("TestWeapon(Clone)", RpgScene.ViewOn("Weapon").name);
         }
 
         [Fact]
@@ -231,6 +237,12 @@ namespace Game.Tests
             other.Open();
             Assert.True(ui.IsChestOpen);
             Assert.Equal(2, otherOpened);
+
+            Object.Destroy(otherObject);
+            Engine.Step();
+            chest.Open();
+            Assert.True(ui.IsChestOpen);
+            Assert.Same(slots[0], RpgScene.SlotNamed("Chest0").GetSlot());
         }
 
         [Fact]

@@ -69,7 +69,7 @@ namespace Game.Tests
 
             Assert.Equal(-3, made.Apply(new Stats(), new Stats()).DefenseStats.ChaosProtection);
             Assert.False(made.IsGood);
-            Assert.Equal(DC.Reduces + "защиту от хаоса на -3", made.GenerateDescription());
+            Assert.Equal(DC.Reduces + "защиту от хаоса на 3", made.GenerateDescription());
             Assert.Null(StatModifierFactory.CreateModifier("Chaos", 1));
             Assert.True(Logged("Unknown modifier type: Chaos"));
         }
@@ -171,11 +171,11 @@ namespace Game.Tests
             display.SetInventory(inventory);
             Assert.Equal("No weapon", display.textMeshForAttack.text);
             weaponSlot.SetItem(new WeaponItem("TestWeapon", Tags(ItemTag.Equipment), new AttackData(3, AttackType.BlackMagic, 1, 1, "TestWeapon"),
-                new List<StatModifier> { new MaxHPModifier(2) }), 1);
+                new List<StatModifier> { new MaxHPModifier(2) }, new List<AttackModifier> { new ChaosScale(1f) }), 1);
 
             Assert.Contains("HP: 2/7", display.textMesh.text);
             Assert.Contains("Type: Темная магия", display.textMeshForAttack.text);
-            Assert.Contains("Damage: 3.00", display.textMeshForAttack.text);
+            Assert.Contains("Damage: 5.00", display.textMeshForAttack.text);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace caldadex.Assets.Scripts.UI.Invetnory
         /// </summary>
         public override void Show(Item model, string name, string description)
         {
-            if (_mouse.leftButton.isPressed)
+            if (_mouse != null && _mouse.leftButton.isPressed)
             {
                 return;
             }
