@@ -268,12 +268,11 @@ public class DialogController
     public void MakeChoice(int choiceIndex)
     {
         Debug.Log($"Choice {choiceIndex}");
-		// The window's text for the choice is read before Ink advances past the choice.
-		string nextLine = this._currentWindow.MakeChoice(choiceIndex);
+		// The window leaves its answer state before Ink advances past the choice; the continued
+		// story then shows the next line.
+		this._currentWindow.MakeChoice(choiceIndex);
 
 		CurrentStory.ChooseChoiceIndex(choiceIndex);
         ContinueStory();
-
-        Display(nextLine);
     }
 }

@@ -203,6 +203,8 @@ public class DialogWindow : DialogWindowBase
             {
                 _firstBackgroundSetup = false;
                 oldImg.fillAmount = 0;
+                // A stopped slide leaves the bar where it was, so it is parked off screen again.
+                _transBlack.anchoredPosition = _rootUI.GetSizeFromPercent(50 + _blackLineOffset, 0);
             }
         }
         else
@@ -259,15 +261,19 @@ public class DialogWindow : DialogWindowBase
     }
 
     /// <summary>
-    /// Sizes the fitter from the texture, not the sprite rect, so atlas-packed sprites get the
-    /// atlas ratio.
+    /// Sizes the fitter from the sprite rect, not the texture, so atlas-packed sprites keep their
+    /// own ratio. A missing sprite leaves the ratio as it is.
     /// </summary>
     public void ChagneImageRaito(Sprite sprite, GameObject obj)
     {
+        if (sprite == null)
+        {
+            return;
+        }
         var fitter = obj.GetComponent<AspectRatioFitter>();
 
-        var newRatio = (float)sprite.texture.width / (float)sprite.texture.height;
-        Debug.Log($"Set raito {newRatio} by w:{(float)sprite.texture.width} h: {(float)sprite.texture.height} ");
+        var newRatio = sprite.rect.width / sprite.rect.height;
+        Debug.Log($"Set raito {newRatio} by w:{sprite.rect.width} h: {sprite.rect.height} ");
         fitter.aspectRatio = newRatio;
     }
 

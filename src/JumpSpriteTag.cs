@@ -45,8 +45,7 @@ public class JumpSpriteTag : TagBase
 
         try
         {
-            // A bad integer throws FormatException, which the ArgumentException handler below does
-            // not catch.
+            // A bad integer throws FormatException, which is logged below like an ArgumentException.
             int speakerIndex = int.Parse(splited[0].Trim());
             float duration = FloatParse.Parse(splited[1].Trim());
             float height = FloatParse.Parse(splited[2].Trim());
@@ -78,7 +77,7 @@ public class JumpSpriteTag : TagBase
             
             jumps.Add(speakerIndex, newJump);
         }
-        catch (ArgumentException err)
+        catch (Exception err) when (err is ArgumentException || err is FormatException)
         {
             Debug.LogError(err.Message);
         }

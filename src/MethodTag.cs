@@ -1,3 +1,4 @@
+using System;
 using System.Reflection;
 using System.Threading.Tasks;
 using LorraVia.Assets.Scripts.Dialog.DialogTags.TagEntities;
@@ -19,8 +20,13 @@ public class MethodTag : TagBase
     public override Task Calling(string value)
     {
         
-        // An unknown name returns null here and the Invoke below throws NullReferenceException.
+        // An unknown name returns null here; it is thrown as an ArgumentException, which the dialog
+        // logs.
         MethodInfo method = dialogMethods.GetType().GetMethod(value);
+        if (method == null)
+        {
+            throw new ArgumentException("There is no dialog method " + value);
+        }
 
         // Вызываем метод
         method.Invoke(dialogMethods, null);

@@ -20,9 +20,11 @@ public class StartMiniGameTag : TagBase
 
     /// <summary>
     /// The minigame starts when the dialog ends, not now; the handler removes itself after one run.
+    /// A later minigame tag replaces the one still pending.
     /// </summary>
     public override Task Calling(string value)
     {
+        Cleanup();
         _endDialogHandler = () => {
             
             var game = games.GetByName(value.Trim());

@@ -344,6 +344,8 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
 
+        public Rect rect => m_Rect;
+
         /// <summary>
         /// Centred on its object; its size is the rect in world units.
         /// </summary>

@@ -148,6 +148,18 @@ namespace Game.Tests
             Assert.False(Named(window, "Choice0").activeSelf);
             controller.NextPhrase();
             Assert.Equal("Пошли.", Line().text);
+
+            Engine.Run(1f);
+            controller.NextPhrase();
+            controller.EnterDialogMode(Asset("Ну что, куда теперь?\n* go_left\n* go_right\nИдём."));
+            Engine.Run(0.2f);
+            Assert.True(Line().maxVisibleCharacters < Line().text.Length);
+            Click("Choice0");
+            Engine.Run(1f);
+            Assert.Equal("go_left", Line().text);
+            Assert.Equal(7, Line().maxVisibleCharacters);
+            controller.NextPhrase();
+            Assert.Equal("Идём.", Line().text);
         }
 
         [Fact]
@@ -280,7 +292,8 @@ namespace Game.Tests
         [Fact]
         public void Job28_AMiniGameLoadsItsSceneLinksItsEntryPointAndReturnsAfterGameOver()
         {
-            var sceneService = Resolve<SceneService>(App());
+            DialogController controller = Scene();
+            var sceneService = Resolve<SceneService>(_app);
             Engine.RegisterScene("Cards", () => new GameObject("Entry", typeof(MiniGameEntryPoint)));
             Engine.RegisterScene("Village", () => { });
             var game = ScriptableObject.CreateInstance<SceneMiniGame>();
@@ -295,7 +308,12 @@ namespace Game.Tests
             found.OnGameStart += () => started++;
             found.OnGameOver += () => over++;
 
-            found.StartGame();
+            var tag = new StartMiniGameTag().Set("games", list);
+            tag.Init(controller, null);
+            tag.Calling("cards");
+            tag.Calling(" cards");
+            controller.StopDialog();
+            controller.StopDialog();
             Assert.Equal(1, started);
             Engine.Step();
             Assert.Equal("Cards", Engine.ActiveScene);
