@@ -78,9 +78,14 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsValid() => m_Op != null && !m_Op.m_Released;
         public bool IsDone => m_Op != null && m_Op.m_Done.Task.IsCompleted;
-        public AsyncOperationStatus Status => m_Op?.m_Status ?? AsyncOperationStatus.None;
-        public object Result => m_Op?.m_Result;
+        public AsyncOperationStatus Status => IsValid() ? m_Op.m_Status : throw Invalid();
+        public object Result => IsValid() ? m_Op.m_Result : throw Invalid();
         public Task Task => m_Op.m_Done.Task;
+
+        /// <summary>
+        /// Reading the status or result of a released (or never started) handle throws.
+        /// </summary>
+        internal static Exception Invalid() => new Exception("Attempting to use an invalid operation handle");
     }
 
     public struct AsyncOperationHandle<TObject>
@@ -89,8 +94,8 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         public bool IsValid() => m_Op != null && !m_Op.m_Released;
         public bool IsDone => m_Op != null && m_Op.m_Done.Task.IsCompleted;
-        public AsyncOperationStatus Status => m_Op?.m_Status ?? AsyncOperationStatus.None;
-        public TObject Result => m_Op?.m_Result is TObject result ? result : default;
+        public AsyncOperationStatus Status => IsValid() ? m_Op.m_Status : throw AsyncOperationHandle.Invalid();
+        public TObject Result => !IsValid() ? throw AsyncOperationHandle.Invalid() : m_Op.m_Result is TObject result ? result : default;
 
         /// <summary>
         /// Completes with the result, or the default on failure.
@@ -112,9 +117,6 @@ namespace UnityEngine.AddressableAssets
 {
     using UnityEngine.ResourceManagement;
 
-    /// <summary>
-    /// Two references with the same key are equal.
-    /// </summary>
     public class AssetReference
     {
         public AssetReference(string guid) { RuntimeKey = guid; }
@@ -129,8 +131,6 @@ namespace UnityEngine.AddressableAssets
         public AsyncOperationHandle<GameObject> InstantiateAsync(Vector3 position, Quaternion rotation, Transform parent = null)
             => Addressables.InstantiateAsync(RuntimeKey, position, rotation, parent);
 
-        public override bool Equals(object obj) => obj is AssetReference other && Equals(RuntimeKey, other.RuntimeKey);
-        public override int GetHashCode() => RuntimeKey?.GetHashCode() ?? 0;
         public override string ToString() => $"[{RuntimeKey}]";
     }
 

@@ -69,8 +69,10 @@ namespace Game.Tests
             Assert.Single(Debug.Records, r => r.message == "load 'crate'");
 
             Task<AssetReferenceAsyncOperationResult<GameObject>> missing = facade.LoadByKeyAsyncSafety<GameObject>("ghost");
+            Task<AssetReferenceAsyncOperationResult<GameObject>> missingToo = facade.LoadByKeyAsyncSafety<GameObject>("ghost");
             Engine.Step();
             Assert.Equal(UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationStatus.Failed, missing.Result.Status);
+            Assert.Equal(UnityEngine.ResourceManagement.AsyncOperations.AsyncOperationStatus.Failed, missingToo.Result.Status);
             Assert.True(Logged("Failed to load asset: [ghost]"));
             facade.LoadByKeyAsyncSafety<GameObject>("ghost");
             Assert.Equal(2, Debug.Records.Count(r => r.message == "load 'ghost'"));

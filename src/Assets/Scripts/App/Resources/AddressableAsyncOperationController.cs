@@ -40,9 +40,12 @@ namespace Assets.Scripts.App.Resources
                         return ReturnResult<TValue>(assetReference, operationHandle);
                     }
                     // A second caller arriving while the first load is still running waits on the
-                    // same handle.
+                    // same handle. A failed load is released by the first caller, so an invalid
+                    // handle here means Failed.
                     await operationHandle;
-                    return ReturnResult<TValue>(assetReference, operationHandle);
+                    return operationHandle.IsValid()
+                        ? ReturnResult<TValue>(assetReference, operationHandle)
+                        : AssetReferenceAsyncOperationResult<TValue>.Failed;
                 }
             }
             

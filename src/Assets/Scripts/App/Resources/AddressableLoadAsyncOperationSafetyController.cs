@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
@@ -24,6 +25,8 @@ namespace Assets.Scripts.App.Resources
     internal class AddressableLoadAsyncOperationSafetyController : AddressableAsyncOperationController,
         IAddressableLoadAsyncOperationSafetyController
     {
+        private readonly ConcurrentDictionary<string, AssetReference> _keyReferences = new();
+
         public Task<AssetReferenceAsyncOperationResult<TValue>> LoadAssetAsyncSafety<TValue>(
             AssetReference assetReference) 
             => RunAsyncOperationSafety<TValue>(assetReference, () => GetAsyncOperationHandle<TValue>(assetReference));
@@ -48,12 +51,12 @@ namespace Assets.Scripts.App.Resources
         }
         
         /// <summary>
-        /// The key is wrapped in an AssetReference only to serve as the cache key; the load itself
-        /// runs on the string key.
+        /// The key is wrapped in an AssetReference only to serve as the cache key, one per key so
+        /// that repeated calls find the cached handle; the load itself runs on the string key.
         /// </summary>
         public Task<AssetReferenceAsyncOperationResult<TValue>> LoadByKeyAsyncSafety<TValue>(string assetKey)
         {
-            AssetReference assetReference = new AssetReference(assetKey);
+            AssetReference assetReference = _keyReferences.GetOrAdd(assetKey, key => new AssetReference(key));
             return RunAsyncOperationSafety<TValue>(assetReference, () => GetAsyncOperationHandleByKey<TValue>(assetKey));
         }
 
