@@ -24,17 +24,17 @@ public class DialogController
     private bool isPaused;
     private Solrodex.DialogueAsset _dialogAsset;
     Coroutine _displayLineCorutine;
-    private CoroutineRunner _сoroutineRunner;
+    private CoroutineRunner _coroutineRunner;
 	private Pause _pause;
 	private Dictionary<string, IDialogWindow> _dialogWindows = new();
 	private float TextSpeedModifier;
 	private bool dialogActive;
 
 	[Inject]
-	public void Init(Tags dialogTag, CoroutineRunner сoroutineRunner, Pause pause)
+	public void Init(Tags dialogTag, CoroutineRunner coroutineRunner, Pause pause)
     {
 		Debug.Log("Head");
-		this._сoroutineRunner = сoroutineRunner;
+		this._coroutineRunner = coroutineRunner;
 		this._pause = pause;
 		_dialogTag = dialogTag;
 
@@ -251,13 +251,13 @@ public class DialogController
 		// Stops the running line coroutine so two coroutines never write into the window at once.
 		if (this._displayLineCorutine != null)
         {
-            this._сoroutineRunner.StopCoroutine(this._displayLineCorutine);
+            this._coroutineRunner.StopCoroutine(this._displayLineCorutine);
         }
 
         //make sure the next line isn't empty
         if (!string.IsNullOrEmpty(nextLine))
         {
-            this._displayLineCorutine = this._сoroutineRunner.StartCoroutine(_currentWindow.DisplayLine(this.CurrentStory, nextLine, this._dialogAsset));
+            this._displayLineCorutine = this._coroutineRunner.StartCoroutine(_currentWindow.DisplayLine(this.CurrentStory, nextLine, this._dialogAsset));
         }
 		else
         {
