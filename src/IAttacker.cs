@@ -3,7 +3,7 @@
 /// </summary>
 public interface IAttacker
 {
-    void ExecuteAttack(UnityEngine.Vector2 _targetPosition);
+    void ExecuteAttack(UnityEngine.Vector2 targetPosition);
     void ExecuteAttackX(UnityEngine.Vector2 targetPosition);
     int GetAmmo();
     void ReloadAmmo();

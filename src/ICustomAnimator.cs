@@ -4,7 +4,7 @@
 public interface ICustomAnimator
 {
     void Move(
-            UnityEngine.Vector2 _velocity);
+            UnityEngine.Vector2 velocity);
 
     void ExecuteAttack(float duration);
 

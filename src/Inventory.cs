@@ -60,7 +60,7 @@ public class Inventory //айтем слоты которые могут при�
     /// <summary>
     /// Passes on any equipment slot change without its item or count.
     /// </summary>
-    void EquipmentChanged(Item item, int arg2)
+    void EquipmentChanged(Item item, int count)
     {
         OnEquipmentChanged?.Invoke();
     }

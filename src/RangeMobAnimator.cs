@@ -42,7 +42,7 @@ public class RangeMobAnimator : MonoBehaviour, ICustomAnimator {
 		_coroutine = StartCoroutine(DurationRoutine(duration));
 	}
 	
-	public void Move(Vector2 _velocity) {
+	public void Move(Vector2 velocity) {
 	}
 
 	public void MoveMash(bool isMove, float speed) {

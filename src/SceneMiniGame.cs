@@ -16,9 +16,9 @@ public class SceneMiniGame : ScriptableObject, IMiniGame
     public event Action OnGameOver;
 
     
-    public void Init(SceneService sceneManager)
+    public void Init(SceneService sceneService)
     {
-        _sceneService = sceneManager;
+        _sceneService = sceneService;
     }
 
 

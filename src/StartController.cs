@@ -69,10 +69,10 @@ public class StartController : MonoBehaviour
         }
     }
 
-    public void ActivateRoom(bool SpawnedDarkPlayer)
+    public void ActivateRoom(bool spawnDarkPlayer)
     {
         // At most one shadow exists, so repeated activation spawns no duplicates.
-        if (SpawnedDarkPlayer && _curDarkPlayer == null)
+        if (spawnDarkPlayer && _curDarkPlayer == null)
         {
             // The shadow records from its own Start, so its history begins at spawn.
             var newDarkPlayer = _objectCreater.GameObjectCreate(_darkPlayer.gameObject, _room.GetRestartDarkPlayerTransform());

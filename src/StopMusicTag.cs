@@ -14,11 +14,11 @@ public class StopMusicTag : TagBase
     /// </summary>
     public override Task Calling(string value)
     {
-        PlayMusic(value.Trim());
+        StopMusic(value.Trim());
         return Task.CompletedTask;
     }
 
-    void PlayMusic(string soundName)
+    void StopMusic(string soundName)
     {
         MusicController.StopCurrentMusic();
     }

@@ -92,7 +92,7 @@ public class Tags
     /// Tags run one at a time in list order, each awaited before the next starts. A tag with no
     /// handler is skipped silently.
     /// </summary>
-    public async Task HandleTags(List<string> tags, Dictionary<string, ITag> _tagMap)
+    public async Task HandleTags(List<string> tags, Dictionary<string, ITag> tagMap)
     {
         if (tags.Count == 0)
             return;
@@ -106,7 +106,7 @@ public class Tags
             var tagName = parts[0].Trim();
             var tagValue = parts[1].Trim();
 
-            if (_tagMap.TryGetValue(tagName, out var handler))
+            if (tagMap.TryGetValue(tagName, out var handler))
             {
                 await handler.Calling(tagValue);
             }

@@ -78,9 +78,9 @@ namespace Assets.Scripts.App.Resources
             AssetReference assetReference,
             Vector3 position,
             Quaternion rotation,
-            Transform paren)
+            Transform parent)
         {
-            return assetReference.InstantiateAsync(position, rotation, paren);
+            return assetReference.InstantiateAsync(position, rotation, parent);
         }
     }
 }

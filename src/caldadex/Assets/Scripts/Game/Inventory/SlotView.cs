@@ -67,7 +67,7 @@ namespace caldadex.Assets.Scripts.Game.Inventory
         /// <summary>
         /// A null item means the slot was emptied; any other item is loaded by its InternalName.
         /// </summary>
-        private void UpdateView(Item item, int arg2)
+        private void UpdateView(Item item, int count)
         {
             if(item == null)
             {

@@ -13,10 +13,10 @@ namespace caldadex.Assets.Scripts.UI.Invetnory
         /// cannot build panels until then.
         /// </summary>
         [Inject]
-        public void Init(DescriptionViewProvider descriptionRect, IObjectResolver container)
+        public void Init(DescriptionViewProvider descriptionViewProvider, IObjectResolver container)
         {
             _container = container;
-            descriptionRect.SetCreator(this);
+            descriptionViewProvider.SetCreator(this);
         }
 
 
