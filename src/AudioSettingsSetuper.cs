@@ -20,6 +20,6 @@ public class AudioSettingsSetuper : ScriptableObject
         // on unchanged.
         FMOD.Studio.VCA vca = FMODUnity.RuntimeManager.GetVCA("vca:/" + parameter);
 
-        vca.setVolume((float)volumeSlider);
+        vca.setVolume(volumeSlider);
     }
 }

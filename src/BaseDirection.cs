@@ -30,7 +30,7 @@ public class BaseDirection : MonoBehaviour, IDirection
         if (_facingDirection is FacingDirection.Left)
             transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         if (_facingDirection is FacingDirection.Right)
-            transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+            transform.rotation = Quaternion.identity;
     }
     
     public FacingDirection GetFacingDirection()

@@ -114,8 +114,7 @@ public class DialogWindow : DialogWindowBase
        ClearSprite(_oldBackGround);
 
         // With an offset of 10 the bar sits at 60 percent, just past the right edge.
-        var offsert = _rootUI.GetSizeFromPercent(50 + _blackLineOffset, 0);
-        _transBlack.anchoredPosition = offsert;
+        _transBlack.anchoredPosition = _rootUI.GetSizeFromPercent(50 + _blackLineOffset, 0);
 
 
         _sprites = new Dictionary<string, Sprite>();
@@ -227,8 +226,7 @@ public class DialogWindow : DialogWindowBase
             timerBefore += Time.deltaTime;
             // A prepare time of zero makes this a division by zero, giving a non-finite percent.
             var timerPercent = 1 - (timerBefore / prepareTime);
-            var lerpOffeset = _rootUI.GetSizeFromPercent(50 + offsetPersent * timerPercent, 0);
-            _transBlack.anchoredPosition = lerpOffeset;
+            _transBlack.anchoredPosition = _rootUI.GetSizeFromPercent(50 + offsetPersent * timerPercent, 0);
 
             yield return null;
         }
@@ -239,9 +237,7 @@ public class DialogWindow : DialogWindowBase
             timer += Time.deltaTime;
             var timerPercent = timer / duration;
             oldBackgroundImage.fillAmount = 1 - timerPercent;
-            var lerpOffeset = _rootUI.GetSizeFromPercent(50 - timerPercent * 100, 0);
-
-            _transBlack.anchoredPosition = lerpOffeset;
+            _transBlack.anchoredPosition = _rootUI.GetSizeFromPercent(50 - timerPercent * 100, 0);
             yield return null;
         }
         // Set exactly to zero because the last frame can stop short of a full fill.
@@ -252,8 +248,7 @@ public class DialogWindow : DialogWindowBase
         {
             timerAfter += Time.deltaTime;
             var timerPercent = (timerAfter / prepareTime);
-            var lerpOffeset = _rootUI.GetSizeFromPercent(-50 - offsetPersent * timerPercent, 0);
-            _transBlack.anchoredPosition = lerpOffeset;
+            _transBlack.anchoredPosition = _rootUI.GetSizeFromPercent(-50 - offsetPersent * timerPercent, 0);
 
             yield return null;
         }

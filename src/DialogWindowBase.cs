@@ -189,11 +189,9 @@ public class DialogWindowBase : MonoBehaviour, IDialogWindow
     /// </summary>
     public virtual IEnumerator DisplayLine(Story story, string nextLine, Solrodex.DialogueAsset dialogueAsset)
     {
-        string line = nextLine;
-
         ClearText();
         _displayText.maxVisibleCharacters = 0;
-        SetText(line);
+        SetText(nextLine);
         _dialogChoise.HideChoices();
         _canContinueToNewLine = false;
 
@@ -204,7 +202,7 @@ public class DialogWindowBase : MonoBehaviour, IDialogWindow
 
         _isSkipPressed = false;
 
-        char[] letters = line.ToCharArray();
+        char[] letters = nextLine.ToCharArray();
         var totalVisible = letters.Length;
         Debug.Log(totalVisible);
 

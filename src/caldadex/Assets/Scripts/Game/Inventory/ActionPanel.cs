@@ -92,7 +92,7 @@ namespace caldadex.Assets.Scripts.Game.Inventory
             HideButtons();
             gameObject.SetActive(true);
             DestroyButton.gameObject.SetActive(true);
-            if ((item as UsableItem) != null)
+            if (item is UsableItem)
             {
                 UseButton.gameObject.SetActive(true);
             }

@@ -119,7 +119,6 @@ namespace caldadex.Assets.Scripts.Game.Inventory
             }
             _itemInstance = viewGO;
             var rect = _itemInstance.GetComponent<RectTransform>();
-            var myRect = GetComponent<RectTransform>();
             // The item view goes under the shared items canvas, not under this slot.
             rect.SetParent(_itemsCanvas);
             _itemInstance.GetComponent<ItemView>().SetCurrentSlot(this);
