@@ -23,7 +23,7 @@ public class DarkPlayer : MonoBehaviour
     private float _teleportInterval = 0.5f;
     #endregion
 
-    #region FieldsA
+    #region Fields
     [Serializable]
     private struct PlayerPositionData
     {
